@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public enum PrizeRarity
+{
+    Common = 1,
+    Moderate = 2,
+    Rare = 3
+}

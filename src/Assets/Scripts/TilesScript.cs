@@ -1,0 +1,60 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TilesScript : MonoBehaviour
+{
+    public GameObject taskaskurmire;
+    private bool ArBuvoJauSpaustas;
+    private bool vienas, du;
+    public int NRforfirsttile;
+
+    void Start()
+    {
+
+    }
+
+    public void disablebutton()
+    {
+        if (du == false)
+        {
+            if (NRforfirsttile > 0)
+            {
+                Everythingcontrol.GameHasStarted = true;
+            }
+            Everythingcontrol.ScoreInt += 1;
+            du = true;
+        }
+        GetComponent<Button>().interactable = false;
+        ArBuvoJauSpaustas = true;
+    }
+
+    void Update()
+    {
+        if (Everythingcontrol.GameHasStarted)
+        {
+            GetComponent<Image>().raycastTarget = true;
+
+        }
+        else if (NRforfirsttile == 0)
+        {
+            GetComponent<Image>().raycastTarget = false;
+        }
+
+        if (ArBuvoJauSpaustas == false)
+        {
+            Vector3 pos = taskaskurmire.transform.position;
+            if (pos.y < Camera.main.transform.position.y - 5 && vienas == false)
+            {
+                Everythingcontrol.isHeDead = true;
+                GetComponent<Animator>().SetTrigger("Pressed");
+                vienas = true;
+            }
+
+        }
+        Vector3 taskopoz = taskaskurmire.transform.position;
+        if (taskopoz.y < Camera.main.transform.position.y - 10)
+        {
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+public enum AdsProvider
+{
+    UnityAds = 0
+}
