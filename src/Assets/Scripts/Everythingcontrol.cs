@@ -41,7 +41,7 @@ public class Everythingcontrol : MonoBehaviour
 
     void Speeup()
     {
-        if (UpSpeed > 15)
+        if (UpSpeed + UpSpeedInc > 15)
         {
             UpSpeed = 15;
         }
