@@ -112,9 +112,6 @@ public static class Program
                 if (Control.IsejimoMyg.activeInHierarchy)
                     Control.MessageCanvasExit();
                 break;
-            default:
-                Console.WriteLine("Commands: tap N (0 to 3), wait S, restart, update, close");
-                break;
         }
         Settle();
     }

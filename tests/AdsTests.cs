@@ -30,6 +30,8 @@ public class AdsTests
         {
             Advertisement.Result = result;
             Ads.ShowVideoAd(Watch);
+            Advertisement.Result = ShowResult.Finished;
+            Ads.ShowVideoAd();
         }
         Assert.Equal(1, Watched);
         Assert.False(Ads.IsVideoAdReady());

@@ -24,7 +24,8 @@ public class AdsManager
 
     public void ShowVideoAd(Action action)
     {
-        AdsProvider.FinalizeAd = action;
+        if (IsVideoAdReady())
+            AdsProvider.FinalizeAd = action;
         ShowVideoAd();
     }
 

@@ -46,5 +46,7 @@ public class UnityAds : AdsProviderBase
             case ShowResult.Failed:
                 break;
         }
+
+        FinalizeAd = null;
     }
 }
