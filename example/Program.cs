@@ -47,7 +47,7 @@ public static class Program
         Control.Tile.AddComponent<Image>();
         Control.Tile.AddComponent<Animator>();
         Control.Tile.AddComponent<TilesScript>().taskaskurmire = Child("taskaskurmire", Control.Tile);
-        var startTile = ((GameObject)UnityEngine.Object.Instantiate(Control.Tile)).GetComponent<TilesScript>();
+        var startTile = UnityEngine.Object.Instantiate(Control.Tile).GetComponent<TilesScript>();
         Control.Tile.SetActive(false);
         startTile.NRforfirsttile = 1;
         startTile.transform.SetParent(Control.MainUI.transform, false);

@@ -12,16 +12,16 @@ public class Object
 {
     public string name;
 
-    public static Object Instantiate(Object original)
+    public static T Instantiate<T>(T original) where T : Object
     {
         var map = new Dictionary<Object, Object>();
-        var copy = Copy((GameObject)original, null, map);
+        var copy = Copy(original as GameObject, null, map);
         foreach (var script in map.Values.OfType<MonoBehaviour>())
             foreach (var field in script.GetType().GetFields(Engine.Members))
                 if (field.GetValue(script) is Object value && map.TryGetValue(value, out var twin))
                     field.SetValue(script, twin);
         copy.SetActive(true);
-        return copy;
+        return copy as T;
     }
 
     private static GameObject Copy(GameObject original, Transform parent, Dictionary<Object, Object> map)

@@ -111,7 +111,7 @@ public class Everythingcontrol : MonoBehaviour
         }
 
         TilespozY += 127.1f;
-        GameObject kurImtil = Instantiate(Tile) as GameObject;
+        GameObject kurImtil = Instantiate(Tile);
         kurImtil.GetComponent<RectTransform>().anchoredPosition = new Vector3(TilesXpos[m], TilespozY, gameObject.transform.position.z);
         kurImtil.transform.SetParent(MainUI.transform, false);
     }
