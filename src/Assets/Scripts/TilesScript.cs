@@ -42,8 +42,7 @@ public class TilesScript : MonoBehaviour
 
         if (ArBuvoJauSpaustas == false)
         {
-            Vector3 pos = taskaskurmire.transform.position;
-            if (pos.y < Camera.main.transform.position.y - 5 && vienas == false)
+            if (taskaskurmire.transform.position.y < Camera.main.transform.position.y - 5 && vienas == false)
             {
                 Everythingcontrol.isHeDead = true;
                 GetComponent<Animator>().SetTrigger("Pressed");
@@ -51,8 +50,7 @@ public class TilesScript : MonoBehaviour
             }
 
         }
-        Vector3 taskopoz = taskaskurmire.transform.position;
-        if (taskopoz.y < Camera.main.transform.position.y - 10)
+        if (taskaskurmire.transform.position.y < Camera.main.transform.position.y - 10)
         {
             Destroy(gameObject);
         }
