@@ -5,7 +5,7 @@ public class TilesScript : MonoBehaviour
 {
     public GameObject taskaskurmire;
     private bool ArBuvoJauSpaustas;
-    private bool vienas, du;
+    private bool WasMissed, WasScored;
     public int NRforfirsttile;
 
     void Start()
@@ -15,14 +15,14 @@ public class TilesScript : MonoBehaviour
 
     public void disablebutton()
     {
-        if (du == false)
+        if (WasScored == false)
         {
             if (NRforfirsttile > 0)
             {
                 Everythingcontrol.GameHasStarted = true;
             }
             Everythingcontrol.ScoreInt += 1;
-            du = true;
+            WasScored = true;
         }
         GetComponent<Button>().interactable = false;
         ArBuvoJauSpaustas = true;
@@ -42,11 +42,11 @@ public class TilesScript : MonoBehaviour
 
         if (ArBuvoJauSpaustas == false)
         {
-            if (taskaskurmire.transform.position.y < Camera.main.transform.position.y - 5 && vienas == false)
+            if (taskaskurmire.transform.position.y < Camera.main.transform.position.y - 5 && WasMissed == false)
             {
                 Everythingcontrol.isHeDead = true;
                 GetComponent<Animator>().SetTrigger("Pressed");
-                vienas = true;
+                WasMissed = true;
             }
 
         }
