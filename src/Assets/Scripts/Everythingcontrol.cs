@@ -7,7 +7,7 @@ public class Everythingcontrol : MonoBehaviour
     public static float JustaCounter = 1;
     private float Yaxis;
     private int lastPos;
-    private int m;
+    private int column;
     private float UpSpeed = 7.2f;
     private float UpSpeedInc = 0.2f;
     public GameObject Tile;
@@ -104,16 +104,16 @@ public class Everythingcontrol : MonoBehaviour
 
     void CreateTheTiles()
     {
-        lastPos = m;
-        while (m == lastPos)
+        lastPos = column;
+        while (column == lastPos)
         {
-            m = UnityEngine.Random.Range(0, 4);
+            column = UnityEngine.Random.Range(0, 4);
         }
 
         TilespozY += 127.1f;
-        GameObject kurImtil = Instantiate(Tile);
-        kurImtil.GetComponent<RectTransform>().anchoredPosition = new Vector3(TilesXpos[m], TilespozY, gameObject.transform.position.z);
-        kurImtil.transform.SetParent(MainUI.transform, false);
+        GameObject newTile = Instantiate(Tile);
+        newTile.GetComponent<RectTransform>().anchoredPosition = new Vector3(TilesXpos[column], TilespozY, gameObject.transform.position.z);
+        newTile.transform.SetParent(MainUI.transform, false);
     }
 
     void Activatecanvas()
