@@ -13,7 +13,7 @@ public class GameTests
         Console.SetOut(Output);
         PlayerPrefs.DeleteAll();
         RemoteSettings.Values.Clear();
-        Everythingcontrol.JustaCounter = 1;
+        Everythingcontrol.GamesSinceAd = 1;
     }
 
     private static Everythingcontrol Control => Program.Control;

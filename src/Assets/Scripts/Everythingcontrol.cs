@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class Everythingcontrol : MonoBehaviour
 {
-    public static float JustaCounter = 1;
+    public static float GamesSinceAd = 1;
     private float Yaxis;
     private int lastPos;
     private int column;
@@ -54,11 +54,11 @@ public class Everythingcontrol : MonoBehaviour
     public void StartOver()
     {
         SceneManager.LoadScene(0);
-        JustaCounter++;
-        if (JustaCounter >= AdInt && AdsManager.Instance.IsVideoAdReady() && AdOn)
+        GamesSinceAd++;
+        if (GamesSinceAd >= AdInt && AdsManager.Instance.IsVideoAdReady() && AdOn)
         {
             AdsManager.Instance.ShowVideoAd();
-            JustaCounter = 0;
+            GamesSinceAd = 0;
         }
     }
 
