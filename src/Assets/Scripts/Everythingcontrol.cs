@@ -23,8 +23,8 @@ public class Everythingcontrol : MonoBehaviour
     public Text BestScore;
     public GameObject AfterDeathCanvas;
     public GameObject CanvasInGame;
-    private bool VienKarta;
-    private bool AntrasKarta;
+    private bool DeathHandled;
+    private bool StartHandled;
     public AudioClip SoundWhenDeath;
     public GameObject PGRmusicaplayeris;
     public float StartMusicAfter = 2;
@@ -129,9 +129,9 @@ public class Everythingcontrol : MonoBehaviour
             MainUI.GetComponent<CanvasGroup>().blocksRaycasts = false;
             Invoke("Activatecanvas", 1f);
             CanvasInGame.SetActive(false);
-            if (VienKarta == false)
+            if (DeathHandled == false)
             {
-                VienKarta = true;
+                DeathHandled = true;
                 PGRmusicaplayeris.GetComponent<AudioSource>().Stop();
                 GetComponent<AudioSource>().PlayOneShot(SoundWhenDeath);
             }
@@ -150,9 +150,9 @@ public class Everythingcontrol : MonoBehaviour
         }
         if (GameHasStarted == true)
         {
-            if (AntrasKarta == false)
+            if (StartHandled == false)
             {
-                AntrasKarta = true;
+                StartHandled = true;
                 InvokeRepeating("Speeup", 0, 3); // Pagreitinimo laikas!!
                 PGRmusicaplayeris.GetComponent<AudioSource>().time = StartMusicAfter;
                 PGRmusicaplayeris.GetComponent<AudioSource>().Play();
